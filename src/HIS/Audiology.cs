@@ -1,4 +1,3 @@
-using Alvas.Audio;
 using MathNet.Numerics;
 using Squire;
 

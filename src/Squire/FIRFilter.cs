@@ -80,7 +80,7 @@ namespace Squire
                 }
                 if (j == k)
                 {
-                    for (int n = j - 1; n < k - 1; n++)
+                    for (int n = j - 1; n < k; n++)
                     {
                         desired[n] = ampList[(int)i];
                     }
@@ -167,10 +167,9 @@ namespace Squire
             Complex[] iOut = new Complex[iComplexFourierTransformation.Data.Length];
             for (int i = 0; i < iOut.Length; i++)
             {
-                // Forward transform with index shift and 1/sqrt(N) scaling stands in for the
-                // inverse here.
-                int j = (iOut.Length / 2);
-                int index = i >= j ? i - j : i + j;
+                // Forward transform with reversed index and 1/sqrt(N) scaling stands in for the
+                // inverse here: ifft(X)[n] = fft(X)[-n] / N.
+                int index = (iOut.Length - i) % iOut.Length;
                 iOut[index] = iComplexFourierTransformation.Data[i] * Math.Sqrt(iOut.Length) / iOut.Length;
             }
             return iOut;
