@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Squire;
 using Xunit;
@@ -31,5 +32,27 @@ public class SquireTests
     public void DecreasingFrequenciesThrow()
     {
         Assert.Throws<ArgumentOutOfRangeException>(() => new FIRFilter(10, new double[] { 0, 0.6, 0.4, 1 }, new double[] { 1, 1, 0, 0 }));
+    }
+
+    [Fact]
+    public void WavRoundTripKeepsRateAndChannels()
+    {
+        double[,] array = new double[1000, 2];
+        for (int i = 0; i < 1000; i++)
+        {
+            array[i, 0] = Math.Sin(i / 10.0);
+            array[i, 1] = 0.5 * Math.Cos(i / 7.0);
+        }
+        string file = Path.GetTempFileName();
+        Sound.Array2Wav(array, 8000, file);
+        double[] mean = Sound.Wav2Array(file, out int sampleRate, out int bits, out bool isMono);
+        double[] right = Sound.Wav2Array(file, "Right");
+        File.Delete(file);
+        Assert.Equal((8000, 16, false), (sampleRate, bits, isMono));
+        for (int i = 0; i < 1000; i++)
+        {
+            Assert.InRange(mean[i] - (array[i, 0] + array[i, 1]) / 2, -1e-3, 1e-3);
+            Assert.InRange(right[i] - array[i, 1], -1e-3, 1e-3);
+        }
     }
 }
