@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using MathNet.Numerics.Transformations;
 using MathNet.Numerics;
 
@@ -57,7 +56,7 @@ namespace Squire
 
             int j = 1;
             int k = 0;
-            desired[0] = ampList[(int)k];
+            desired[0] = ampList[k];
 
             for (int i = 0; i < numFreqInc; i++)
             {
@@ -72,7 +71,7 @@ namespace Squire
                 {
                     // Maps normalized frequency onto the grid; with 513 points, 0.5 gives index
                     // 256.
-                    k = (int)Math.Floor(freqList[(int)(i + 1)] * filterLength);
+                    k = (int)Math.Floor(freqList[i + 1] * filterLength);
                 }
                 if (j < 0 || k > filterLength)
                 {
@@ -82,7 +81,7 @@ namespace Squire
                 {
                     for (int n = j - 1; n < k; n++)
                     {
-                        desired[n] = ampList[(int)i];
+                        desired[n] = ampList[i];
                     }
                 }
                 else
@@ -90,19 +89,18 @@ namespace Squire
                     for (int n = j - 1; n < k; n++)
                     {
                         double temp = (double)((n + 1) - j) / (k - j);
-                        desired[n] = temp * ampList[(int)(i + 1)] + (1 - temp) * ampList[(int)i];
+                        desired[n] = temp * ampList[i + 1] + (1 - temp) * ampList[i];
                     }
                 }
                 j = k + 1;
             }
 
             // Linear phase term for a delay of nOrder/2 samples, keeping the filter symmetric.
-            Complex constArray = -0.5 * nOrder * Math.PI * Complex.I / (filterLength - 1);
+            Complex phaseStep = -0.5 * nOrder * Math.PI * Complex.I / (filterLength - 1);
             Complex[] complexDesired = new Complex[(desired.Length - 1) * 2];
             for (int x = 0; x < desired.Length; x++)
             {
-                Complex ii = constArray * x;
-                complexDesired[x] = desired[x] * ii.Exp();
+                complexDesired[x] = desired[x] * (phaseStep * x).Exp();
             }
 
             for (int i = desired.Length; i < complexDesired.Length; i++)
