@@ -1,4 +1,3 @@
-using MathNet.Numerics;
 using Squire;
 
 namespace HIS
@@ -24,13 +23,13 @@ namespace HIS
         {
             // Rows follow FREQUENCIES (six bands); column 0 is the left ear and column 1 the
             // right, as ToString prints them.
-            this.audiologyChart = new double[6, 2];
+            this.audiologyChart = new double[FREQUENCIES.Length, 2];
             IsCold = false;
             IsCochlear = false;
         }
         public Audiology(double[,] audiologyChart, bool isCold, bool isCochlear)
         {
-            this.audiologyChart = new double[6, 2];
+            this.audiologyChart = new double[FREQUENCIES.Length, 2];
             // The setter keeps the caller's array itself, so the six-by-two allocation above is
             // replaced and later edits by the caller show through.
             this.AudiologyChart = audiologyChart;
@@ -79,8 +78,7 @@ namespace HIS
             {
                 inArray = Squire.Sound.Wav2Array(inWavFileName, "Left");
             }
-            double[,] outArray = ProcessInput(inArray);
-            return outArray;
+            return ProcessInput(inArray);
         }
         public void ProcessInput(string inWavFileName, string outWavFileName)
         {
